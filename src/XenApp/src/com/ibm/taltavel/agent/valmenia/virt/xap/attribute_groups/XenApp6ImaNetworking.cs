@@ -1,0 +1,64 @@
+using System.Management.Automation;
+using com.ibm.taltavel.agent.valmenia.force_load;
+using com.ibm.taltavel.agent.valmenia.itm_core;
+using com.ibm.taltavel.agent.valmenia.itm_core.exceptions;
+using com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups;
+using com.ibm.taltavel.agent.valmenia.virt.xap.callers;
+using com.ibm.taltavel.agent.valmenia.virt.xap.commands;
+using com.ibm.taltavel.agent.valmenia.virt.xap.data_points;
+using com.ibm.taltavel.agent.valmenia.virt.xap.helpers;
+using com.ibm.taltavel.agent.valmenia.virt.xap.loggers;
+using Ninject;
+using XenApp.com.ibm.taltavel.agent.valmenia.virt.xap.mappers;
+
+namespace XenApp.src.com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups
+{
+    public class XenApp6ImaNetworking : IDataGatherer, IAttributeGroup
+    {
+        private readonly IXapCaller _xapCaller;
+        private readonly IXenApp6ImaNetworkingMapper _mapper;
+        private readonly ICommandFactory _commandFactory;
+        private readonly IApplicationLogger _applicationLogger;
+        private readonly IPowerShellPropertiesExtractor _powerShellPropertiesExtractor;
+        
+        [Inject]
+        public XenApp6ImaNetworking(IXapCaller xapCaller, IXenApp6ImaNetworkingMapper mapper, ICommandFactory commandFactory,IPowerShellPropertiesExtractor powerShellPropertiesExtractor, IApplicationLogger applicationLogger) 
+        {
+            _xapCaller = xapCaller;
+            _mapper = mapper;
+            _commandFactory = commandFactory;
+            _powerShellPropertiesExtractor = powerShellPropertiesExtractor;
+            _applicationLogger = applicationLogger;
+        }
+
+        public string getName()
+        {
+            return "XenApp_IMA_Networking";
+        }
+
+        public int getVersion()
+        {
+            return 1;
+        }
+
+        public int getHandle()
+        {
+            return Handles.XEN_APP_6_IMA_NETWORKING;
+        }
+        
+        public IAttributeGroupData gatherData(string subnodeKey,IDataGatheringRunState dataGatheringRunState)
+        {
+            if (string.IsNullOrWhiteSpace(subnodeKey))
+            {
+                throw new DataGatheringException("Subnode received request with empty subnodeKey.");
+            }
+
+            _applicationLogger.debug($"XenApp6ImaNetworking.gatherData({subnodeKey})");
+
+            _xapCaller.CheckConnectivity(_commandFactory.Metaframe(),_powerShellPropertiesExtractor);
+
+            return _mapper.map(subnodeKey, _powerShellPropertiesExtractor.extractFirst(_xapCaller.CallPowershell(_commandFactory.XaServer(subnodeKey), false)), _powerShellPropertiesExtractor.extractFirst(_xapCaller.CallPowershell(_commandFactory.Farm(), false)), _powerShellPropertiesExtractor.extractFirst(_xapCaller.CallPowershell(_commandFactory.ImaNetworking(), false)));
+        }
+       
+    }
+}

@@ -1,0 +1,9 @@
+namespace com.ibm.taltavel.agent.valmenia.itm_core
+{
+    public class LoggerConfigurator : ILoggerConfigurator
+    {
+        public void configure()
+        {
+        }
+    }
+}

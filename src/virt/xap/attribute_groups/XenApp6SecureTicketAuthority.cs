@@ -1,0 +1,70 @@
+using XenApp.com.ibm.taltavel.agent.valmenia.virt.xap.mappers;
+
+using com.ibm.taltavel.agent.valmenia.virt.xap.callers;
+using com.ibm.taltavel.agent.valmenia.itm_core;
+using com.ibm.taltavel.agent.valmenia.itm_core.exceptions;
+using com.ibm.taltavel.agent.valmenia.itm_core.dto;
+using com.ibm.taltavel.agent.valmenia.virt.xap.commands;
+using com.ibm.taltavel.agent.valmenia.virt.xap.helpers;
+using com.ibm.taltavel.agent.valmenia.virt.xap.mappers;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Ninject;
+
+namespace com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups
+{
+    public class XenApp6SecureTicketAuthority : IDataGatherer
+    {
+        private readonly IXenApp6SecureTicketAuthorityMapper mapper;
+        private readonly IXapCaller xapCaller;
+        private readonly ICommandFactory commandFactory;
+        private readonly IPowerShellPropertiesExtractor powerShellPropertiesExtractor;
+        private readonly IApplicationLogger _applicationLogger;
+
+        public XenApp6SecureTicketAuthority(
+            IXapCaller xapCaller, 
+            IXenApp6SecureTicketAuthorityMapper mapper, 
+            ICommandFactory commandFactory, 
+            IPowerShellPropertiesExtractor powerShellPropertiesExtractor, 
+            IApplicationLogger applicationLogger)
+        {
+            this.mapper = mapper;
+            this.xapCaller = xapCaller;
+            this.commandFactory = commandFactory;
+            this.powerShellPropertiesExtractor = powerShellPropertiesExtractor;
+            _applicationLogger = applicationLogger;
+        }
+
+        public string getName()
+        {
+            return "XenApp_Secure_Ticket_Authority";
+        }
+
+        public int getVersion()
+        {
+            return 1;
+        }
+
+        public int getHandle()
+        {
+            return 1500;
+        }
+
+        public IAttributeGroupData gatherData(string subnodeKey, IDataGatheringRunState dataGatheringRunState)
+        {
+            if (string.IsNullOrWhiteSpace(subnodeKey))
+            {
+                throw new DataGatheringException("Subnode received request with empty subnodeKey.");
+            }
+
+            _applicationLogger.debug(string.Format("XenApp6SecureTicketAuthority.gatherData({0})", subnodeKey));
+            xapCaller.CheckConnectivity(commandFactory.Metaframe(), powerShellPropertiesExtractor);
+
+            Dictionary<string, object> xaServerResult = powerShellPropertiesExtractor.extractFirst(xapCaller.CallPowershell(commandFactory.XaServer(subnodeKey)));
+            Dictionary<string, object> xaFarmResult = powerShellPropertiesExtractor.extractFirst(xapCaller.CallPowershell(commandFactory.Farm()));
+            Collection<Dictionary<string, object>> secureTicketResults = powerShellPropertiesExtractor.extractAll(xapCaller.CallPowershell(commandFactory.GetSecureTicketCounter()));
+
+            return mapper.map(subnodeKey, xaServerResult, xaFarmResult, secureTicketResults);
+        }
+    }
+}

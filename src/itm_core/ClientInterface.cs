@@ -134,6 +134,30 @@ namespace com.ibm.taltavel.agent.valmenia.itm_core {
 			}
 		}
 
+		public unsafe CpciRequest waitForRequest() {
+			IntPtr requestPointer;
+			int rc;
+			try {
+				rc = cpdll_WaitForRequest(&requestPointer);
+			} catch (Exception e) {
+				throw new CpciException("Error waiting for request: " + e.Message);
+			}
+			if (rc != 0) {
+				throw new CpciException("Error waiting for request. Non-zero return code rc=" + rc);
+			}
+
+			var simpleRequest = Marshal.PtrToStructure<SimpleRequest>(requestPointer);
+			return new CpciRequest {
+				handle = simpleRequest.handle,
+				type = simpleRequest.reqType,
+				shuttingDown = simpleRequest.shuttingDown,
+				id = ptrToString(simpleRequest.id),
+				action = ptrToString(simpleRequest.action),
+				subnode = ptrToString(simpleRequest.subnode),
+				RequestPointer = requestPointer
+			};
+		}
+
 		public void setAttributeValues(string[] values, int valuesLength, string requestId) {
 			try {
 				int rc = cpdll_SetAttributeValues(values, valuesLength, requestId);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using com.ibm.taltavel.agent.valmenia.itm_core.config;
 
 namespace com.ibm.taltavel.agent.valmenia.itm_core
 {

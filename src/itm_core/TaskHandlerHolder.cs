@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using com.ibm.taltavel.agent.valmenia.itm_core.exceptions;
 using Ninject.ImplementedBy.Attributes;
 
 namespace com.ibm.taltavel.agent.valmenia.itm_core {

@@ -1,12 +1,9 @@
 using System.Linq;
 using System.Management.Automation;
-using com.ibm.taltavel.agent.valmenia.force_load;
 using com.ibm.taltavel.agent.valmenia.itm_core;
 using com.ibm.taltavel.agent.valmenia.virt.xap.callers;
 using com.ibm.taltavel.agent.valmenia.virt.xap.commands;
-using com.ibm.taltavel.agent.valmenia.virt.xap.data_points;
 using com.ibm.taltavel.agent.valmenia.virt.xap.helpers;
-using com.ibm.taltavel.agent.valmenia.virt.xap.loggers;
 using com.ibm.taltavel.agent.valmenia.virt.xap.mappers;
 using Ninject;
 

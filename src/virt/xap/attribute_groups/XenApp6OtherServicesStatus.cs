@@ -1,7 +1,6 @@
 using com.ibm.taltavel.agent.valmenia.virt.xap.callers;
 using com.ibm.taltavel.agent.valmenia.itm_core;
 using com.ibm.taltavel.agent.valmenia.itm_core.exceptions;
-using com.ibm.taltavel.agent.valmenia.itm_core.dto;
 using com.ibm.taltavel.agent.valmenia.virt.xap.commands;
 using com.ibm.taltavel.agent.valmenia.virt.xap.helpers;
 using System.Collections.Generic;

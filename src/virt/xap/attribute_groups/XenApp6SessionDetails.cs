@@ -7,7 +7,6 @@ using XenApp.com.ibm.taltavel.agent.valmenia.virt.xap.helpers;
 using com.ibm.taltavel.agent.valmenia.virt.xap.callers;
 using com.ibm.taltavel.agent.valmenia.itm_core;
 using com.ibm.taltavel.agent.valmenia.itm_core.exceptions;
-using com.ibm.taltavel.agent.valmenia.itm_core.dto;
 using com.ibm.taltavel.agent.valmenia.virt.xap.commands;
 using com.ibm.taltavel.agent.valmenia.virt.xap.helpers;
 using System.Collections.Generic;

@@ -41,15 +41,15 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.callers
 
         public Collection<PSObject> Call(string commandString, string[] args, string snapin)
         {
-            var runspace = RunspaceFactory.CreateRunspace();
+            var runspace = RunspaceFactory.CreateRunspace(InitialSessionState.CreateDefault());
             try
             {
-                PSSnapInException warning;
+                PSSnapInException warning = null;
                 if (snapin != null)
                 {
                     // A null snap-in skips loading; a snap-in warning is only logged, and the
                     // runspace still opens.
-                    runspace.RunspaceConfiguration.AddPSSnapIn(snapin, out warning);
+                    runspace.InitialSessionState.ImportPSModule(snapin);
                     if (warning != null)
                     {
                         _applicationLogger.error("An exception was returned when adding snapin " + snapin + " : " + warning.Message);

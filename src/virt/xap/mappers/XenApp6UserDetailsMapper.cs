@@ -65,7 +65,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
                     x => !String.IsNullOrEmpty((x.SafelyGet("AccountName") ?? "").ToString())).ToList();
                 if (activeSessions.Count == 0)
                 {
-                    break;
+                    continue;
                 }
 
                 var currentUser = accountSessions.Key.ToString();

@@ -83,9 +83,9 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.callers.real
             {
                 if (XenAppSnapinRunspace == null)
                 {
-                    var runspace = RunspaceFactory.CreateRunspace();
-                    PSSnapInException warning;
-                    runspace.RunspaceConfiguration.AddPSSnapIn(snapInName, out warning);
+                    var runspace = RunspaceFactory.CreateRunspace(InitialSessionState.CreateDefault());
+                    PSSnapInException warning = null;
+                    runspace.InitialSessionState.ImportPSModule(snapInName);
                     // A snap-in warning is only logged; the runspace is still opened and cached.
                     if (warning != null)
                     {

@@ -1,0 +1,10 @@
+using System;
+
+namespace com.ibm.taltavel.agent.valmenia.itm_core.attribute {
+	/// <summary>
+	/// Marks the request handler source that answers data collection requests.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Parameter)]
+	public class DataGatheringAttribute : Attribute {
+	}
+}

@@ -5,7 +5,7 @@
 set -euo pipefail
 root=$(cd "$(dirname "$0")" && pwd)
 out="$root/src/bin/Release/net10.0"
-dotnet build "$root/src/KxaAgent.csproj" -c Release --nologo -v quiet -clp:ErrorsOnly >&2
+dotnet build "$root/src/KxaAgent.csproj" -c Release --nologo -v quiet -clp:ErrorsOnly\;NoSummary >&2
 
 export KXA_LOG_LEVEL="${KXA_LOG_LEVEL-DEBUG}"
 export KXA_RECORD_LIMIT="${KXA_RECORD_LIMIT-0}"

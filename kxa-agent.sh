@@ -5,7 +5,10 @@
 set -euo pipefail
 root=$(cd "$(dirname "$0")" && pwd)
 out="$root/src/bin/Release/net10.0"
-dotnet build "$root/src/KxaAgent.csproj" -c Release --nologo -v quiet -clp:ErrorsOnly\;NoSummary >&2
+if ! build=$(dotnet build "$root/src/KxaAgent.csproj" -c Release --nologo -v quiet 2>&1); then
+  echo "$build" >&2
+  exit 1
+fi
 
 export KXA_LOG_LEVEL="${KXA_LOG_LEVEL-DEBUG}"
 export KXA_RECORD_LIMIT="${KXA_RECORD_LIMIT-0}"

@@ -252,7 +252,10 @@ namespace com.ibm.taltavel.agent.valmenia.itm_core {
 
 		public unsafe void sendEventError(int rc, int handle) {
 			try {
-				cpdll_SendEventError(rc, &handle);
+				int returnCode = cpdll_SendEventError(rc, &handle);
+				if (returnCode != 0) {
+					throw new CpciException("Error sending Event error. Non-zero return code rc=" + returnCode);
+				}
 			} catch (Exception e) {
 				throw new CpciException("Error sending Event error: " + e.Message);
 			}
@@ -260,7 +263,10 @@ namespace com.ibm.taltavel.agent.valmenia.itm_core {
 
 		public unsafe void sendSubNodeEventError(int rc, int handle, string subnode) {
 			try {
-				cpdll_SendSubnodeEventError(rc, &handle, subnode);
+				int returnCode = cpdll_SendSubnodeEventError(rc, &handle, subnode);
+				if (returnCode != 0) {
+					throw new CpciException("Error sending subnode event error. Non-zero return code rc=" + returnCode);
+				}
 			} catch (Exception e) {
 				throw new CpciException("Error sending subnode event error: " + e.Message);
 			}

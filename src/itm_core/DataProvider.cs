@@ -2,7 +2,7 @@
  * Starts the agent. It opens the client interface connection with CP_MULTITHREADED set to 1,
  * enables NT events, registers the attribute groups and marks the run state running. It then
  * starts the event loop, followed by the request loop. The connection is closed once the request
- * loop's start returns or throws.
+ * loop's start returns or any step after the opening throws.
  */
 using System;
 using System.Collections;
@@ -52,16 +52,16 @@ namespace com.ibm.taltavel.agent.valmenia.itm_core
                 throw new ApplicationException("Caught a CpciException while opening the client interface: " + ci.Message, ci);
             }
 
-            _ntEventsEnabler.enableNTEvents();
-            _attributeGroupRegistrar.register();
-
-            // Set before either loop starts, since both loops receive this run state.
-            _runState.setRunning(true);
-            _eventHandlingLoop.start(_runState);
-            // Only the request loop is inside the try. The close in finally runs whether that loop
-            // returns or throws, but not if the event loop's start throws.
+            // The close in finally runs whether the request loop returns or any step from here on
+            // throws.
             try
             {
+                _ntEventsEnabler.enableNTEvents();
+                _attributeGroupRegistrar.register();
+
+                // Set before either loop starts, since both loops receive this run state.
+                _runState.setRunning(true);
+                _eventHandlingLoop.start(_runState);
                 _requestHandlingLoop.start(_runState);
             }
             finally

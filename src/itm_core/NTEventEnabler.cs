@@ -28,7 +28,7 @@ namespace com.ibm.taltavel.agent.valmenia.itm_core
             {
                 foreach (string node in discoveryAttributeGroup.getNodes())
                 {
-                    _clientInterface.sendSubnodeProperty(PropertyKey, node, discoveryAttributeGroup.getType(), node);
+                    _clientInterface.sendSubnodeProperty(PropertyKey, PropertyValue, discoveryAttributeGroup.getType(), node);
                 }
             }
 

@@ -42,7 +42,7 @@ namespace com.ibm.taltavel.agent.valmenia.itm_core
                         value = value.Substring(1, value.Length - 2);
                     }
 
-                    properties.Add(key, value);
+                    properties[key] = value;
                 }
             }
             catch (IOException e)

@@ -36,7 +36,7 @@ namespace com.ibm.taltavel.agent.valmenia.itm_core
             {
                 throw new ApplicationException(string.Format("Could not free request [{0}] of type [{1}].", cpciRequest.id, requestType), e);
             }
-            catch (KeyNotFoundException)
+            catch (KeyNotFoundException) when (!_requestHandlerSources.ContainsKey(requestType))
             {
                 throw new ApplicationException(String.Format("Received unknown request type [{0}].", requestType));
             }

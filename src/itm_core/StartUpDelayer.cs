@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace com.ibm.taltavel.agent.valmenia.itm_core
 {
@@ -19,7 +20,7 @@ namespace com.ibm.taltavel.agent.valmenia.itm_core
             if(delayValue != null)
             {
                 _dataGatheringRunState.setPaused(true);
-                _dataGatheringRunState.setUnPauseAt(DateTime.Now.AddMinutes(double.Parse(delayValue)));
+                _dataGatheringRunState.setUnPauseAt(DateTime.Now.AddMinutes(double.Parse(delayValue, CultureInfo.InvariantCulture)));
             }
         }
     }

@@ -20,7 +20,7 @@ namespace KxaAgent.Tests
             HostData.RunAgent(client);
 
             Assert.Equal(19, client.Sent.Count(line => line.StartsWith("registered ")));
-            Assert.Contains("property WIN_HOST=" + HostData.Host, client.Sent);
+            Assert.Contains("property WIN_HOST=true", client.Sent);
             Assert.Equal("closed", client.Sent.Last());
         }
 

@@ -29,7 +29,7 @@ namespace KxaAgent.Tests
 
             Assert.Equal(0, agent.ExitCode);
             Assert.Contains("registration complete: 19 groups", output);
-            Assert.Contains("subnode property WIN_HOST=XA65SRV01 type=XA6 instance=XA65SRV01", output);
+            Assert.Contains("subnode property WIN_HOST=true type=XA6 instance=XA65SRV01", output);
             Assert.Contains("request R1: collect handle=1000 subnode=\nR1 row: XA65SRV01 | %IBM.KXAXA6 | XA6 | XA65SRV01 | 1 | XA65SRV01\nR1 data sent", output);
             Assert.Contains("R2 row: XA65SRV01 | CorpFarm | DEFAULT ZONE | Finance | Finance applications | WorkerGroups | XA65SRV01\n", output);
             Assert.Contains("request R3: task subnode= action=ping\nR3 task return code 2", output);

@@ -34,16 +34,17 @@ namespace KxaAgent.Tests
         [InlineData(1600, 1, "DEFAULT ZONE | 12 | 18 | 10 | 16 | 0 | 40 | 55")]
         [InlineData(1700, 1, "DEFAULT ZONE | 2 | 1 | 3")]
         [InlineData(1800, 1, "| 12000 | 2 | 100000 |")]
+        [InlineData(1800, 1, "ICA-tcp#0 | 0 | 64 |")]
         [InlineData(1900, 1, "True | 3 | 2 | 1 | 2500 | 23 | 63 | 77 | 37 | Pass |")]
         [InlineData(1900, 1, "| Pass | Fail | 42 | 3 | 0 | 1 | 0 | Default | Pass")]
         [InlineData(2000, 3, "Office Apps | 2500 | Default")]
         [InlineData(2100, 1, "DEFAULT ZONE | 3 | 2 | 1 | 2 | 0 | 1 |")]
         [InlineData(2200, 6, "Running | CtxHttp | Citrix XML Service | 6.5")]
         [InlineData(2300, 5, "Stopped | MFCom | Citrix MFCOM Service | 6.5")]
-        [InlineData(2400, 3, "| 3 | ICA-tcp#1 | CORP\\mlee |  | Disconnected | WKS-0077 |")]
+        [InlineData(2400, 3, "| 3 | ICA-tcp#1 | CORP\\mlee |  | Disconnected | WKS-0077 | 1261218074500000 |")]
         [InlineData(2500, 1, "DEFAULT ZONE | 3 | 0 | 1 |")]
         [InlineData(2800, 2, "DEFAULT ZONE | CORP\\mlee |")]
-        [InlineData(2900, 1, "DEFAULT ZONE | 2 | 1 | 3")]
+        [InlineData(2900, 1, "DEFAULT ZONE | 1 | 2 | 3")]
         [InlineData(3000, 2, "DEFAULT ZONE | Finance | Finance applications | WorkerGroups | XA65SRV01")]
         public void GroupAnswersRowsFromTheHostData(int handle, int rowCount, string expected)
         {
@@ -52,6 +53,20 @@ namespace KxaAgent.Tests
 
             Assert.Equal(rowCount, rows.Count);
             Assert.Contains(rows, row => row.Contains(expected));
+        }
+
+        [Fact]
+        public void UserGroupsCountEachSessionOnceAndTimeFromTheEarliestInput()
+        {
+            HostData.Use(data =>
+            {
+                JsonArray sessions = data["xenapp"]["sessions"].AsArray();
+                sessions.Add(JsonNode.Parse("{ \"ServerName\": \"XA65SRV01\", \"SessionId\": 1, \"AccountName\": null, \"State\": \"Connected\", \"Protocol\": \"Console\" }"));
+                sessions.Add(JsonNode.Parse("{ \"ServerName\": \"XA65SRV01\", \"SessionId\": 4, \"AccountName\": \"CORP\\\\jsmith\", \"State\": \"Active\", \"Protocol\": \"Ica\", \"LastInputTime\": \"2026-12-18T08:00:00\" }"));
+            });
+
+            Assert.Contains("DEFAULT ZONE | 2 | 3 | 5", Rows(2900).Single());
+            Assert.Contains("| 0 | 120 | ", Rows(2800).Single(row => row.Contains("CORP\\jsmith")));
         }
 
         [Fact]

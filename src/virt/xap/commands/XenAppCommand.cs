@@ -27,7 +27,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.commands
             if (ReferenceEquals(this, other)) return true;
             // TimeToLive and ValueType are left out of equality on purpose here and in
             // GetHashCode, so the two stay consistent.
-            return Equals(other.Command, Command) && Equals(other.Arguments, Arguments) && Equals(other.SnapIn, SnapIn);
+            return Equals(other.Command, Command) && (Arguments == null ? other.Arguments == null : other.Arguments != null && Arguments.SequenceEqual(other.Arguments)) && Equals(other.SnapIn, SnapIn);
         }
 
         public override bool Equals(object obj)
@@ -47,7 +47,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.commands
                 var result = (Command != null ? Command.GetHashCode() : 0);
                 // Multiplying by 397 before each XOR mixes the fields in order; unchecked lets the
                 // product wrap around instead of throwing.
-                result = (result*397) ^ (Arguments != null ? Arguments.GetHashCode() : 0);
+                result = (result*397) ^ (Arguments != null ? Arguments.Aggregate(0, (hash, argument) => (hash*397) ^ (argument != null ? argument.GetHashCode() : 0)) : 0);
                 result = (result*397) ^ (SnapIn != null ? SnapIn.GetHashCode() : 0);
                 return result;
             }

@@ -136,8 +136,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.helpers{
 			if (numberFormat == null){
 				numberFormat = CultureInfo.CurrentCulture.NumberFormat;
 			}
-			Double.TryParse(stringVal, NumberStyles.Float, numberFormat, out x);
-			return x;
+			return Double.TryParse(stringVal, NumberStyles.Float, numberFormat, out x) ? x : -1;
 		}
 		
 		private DateTime? getDateTime(Dictionary<string, object> dict, string key){
@@ -241,7 +240,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.helpers {
 				return null;
 			}
 			var itmDate = dt.AddYears(-1900);
-			return itmDate.ToString("yyyyMMddHHmmssfff");
+			return itmDate.ToString("yyyMMddHHmmssfff");
 		}
 
 	}

@@ -13,7 +13,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.helpers
 			try{
 				dbl = Convert.ToDouble(bytesObject.ToString());
 			}catch(Exception e){
-				return dbl;
+				return null;
 			}
 			if(dbl == -1)
 			{
@@ -32,7 +32,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.helpers
 			try{
 				dbl = Convert.ToDouble(bytesObject.ToString());
 			}catch(Exception e){
-				return dbl;
+				return null;
 			}
 			if(dbl == -1)
 			{

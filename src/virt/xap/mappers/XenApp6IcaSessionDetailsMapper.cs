@@ -53,7 +53,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
                 }
 
                 newItem.addNumber( sessionDetail.SafelyGet( "InputAudioBandwidth" ) );
-                newItem.addNumber( sessionDetail.SafelyGet( "InputClipboardBandwidt" ) );
+                newItem.addNumber( sessionDetail.SafelyGet( "InputClipboardBandwidth" ) );
                 newItem.addNumber( sessionDetail.SafelyGet( "InputCOM1Bandwidth" ) );
                 newItem.addNumber( sessionDetail.SafelyGet( "InputCOM2Bandwidth" ) );
                 newItem.addNumber( sessionDetail.SafelyGet( "InputCOMBandwidth" ) );

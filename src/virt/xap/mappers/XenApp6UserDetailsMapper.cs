@@ -98,7 +98,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
                 if (earliestLogonAsString.Count() != 0)
                 {
                     earliestLogonIsoString = earliestLogon.Min();
-                    earliestLogonDate = earliestLogonAsDateTime.Max();
+                    earliestLogonDate = earliestLogonAsDateTime.Min();
                 }
 
                 var serverTimeUsable =
@@ -159,7 +159,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
 
 
                 var icaSessions =
-                    icaSessionDetailsDictionaries.Where(d => (d.SafelyGet("Name") ?? "").ToString().Contains(domainLessCurrentUser)).ToList();
+                    icaSessionDetailsDictionaries.Where(d => (d.SafelyGet("Name") ?? "").ToString().Contains("(" + domainLessCurrentUser + ")")).ToList();
 
                
 

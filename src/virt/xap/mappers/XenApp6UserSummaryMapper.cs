@@ -31,10 +31,10 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
             IAttributeGroupRecord attributeGroupRecord = attributeGroupRecordProvider.get();
 
             var sessionGroups = xaSessionDictionary.GroupBy(session => session.SafelyGet("AccountName")).ToList();
-            var activeSessions = sessionGroups.Where(group => string.IsNullOrWhiteSpace((group.Key??"").ToString())).ToList();
+            var activeSessions = sessionGroups.Where(group => !string.IsNullOrWhiteSpace((group.Key??"").ToString())).ToList();
 
             var activeSessionCount = activeSessions.Sum(group => group.Count());
-            var disconnectedSessionCount = sessionGroups.Count() - activeSessions.Count();
+            var disconnectedSessionCount = sessionGroups.Sum(group => group.Count()) - activeSessionCount;
 
             attributeGroupRecord.addString(serverDictionary.SafelyGet("ServerName"));
             attributeGroupRecord.addString(farmDictionary.SafelyGet("FarmName"));

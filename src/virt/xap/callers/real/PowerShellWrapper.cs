@@ -56,6 +56,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.callers.real
             }
             catch (Exception e)
             {
+                pipeline.Dispose();
                 if (!suppressLogging)
                 {
                     _applicationLogger.error("Exception thrown during pipeline invocation of command " + local_command + "\n" + e.Message);

@@ -34,7 +34,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
             var activeSessions = sessionGroups.Where(group => !string.IsNullOrWhiteSpace((group.Key??"").ToString())).ToList();
 
             var activeSessionCount = activeSessions.Sum(group => group.Count());
-            var disconnectedSessionCount = sessionGroups.Sum(group => group.Count()) - activeSessionCount;
+            var disconnectedSessionCount = xaSessionDictionary.Count - activeSessionCount;
 
             attributeGroupRecord.addString(serverDictionary.SafelyGet("ServerName"));
             attributeGroupRecord.addString(farmDictionary.SafelyGet("FarmName"));

@@ -46,7 +46,7 @@ namespace com.ibm.taltavel.agent.valmenia.itm_core
             if (attributeGroupData == null)
             {
                 _applicationLogger.debug("The given attribute group data is null. Sending [0] records to ITM.");
-                errorCode = (Integer) 1003;
+                errorCode = ClientInterface.NO_ATTRIBUTE_GROUP_DATA_TO_SEND;
             }
             else
             {

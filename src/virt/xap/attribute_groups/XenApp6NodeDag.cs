@@ -43,7 +43,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups
  
         public int getHandle()
         {
-            return 1000;
+            return Handles.XEN_APP_6_NODE_DAG;
         }
 
         public IAttributeGroupData gatherData(string subnodeKey, IDataGatheringRunState dataGatheringRunState)

@@ -44,7 +44,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups
 
         public int getHandle()
         {
-            return 2300;
+            return Handles.XEN_APP_6_OTHER_SERVICES_STATUS;
         }
 
         public IAttributeGroupData gatherData(string subnodeKey, IDataGatheringRunState dataGatheringRunState)

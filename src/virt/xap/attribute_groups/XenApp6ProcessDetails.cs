@@ -47,7 +47,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups
 
         public int getHandle()
         {
-            return 1300;
+            return Handles.XEN_APP_6_PROCESS_DETAILS;
         }
 
         public IAttributeGroupData gatherData(string subnodeKey, IDataGatheringRunState dataGatheringRunState)

@@ -46,7 +46,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups
 
         public int getHandle()
         {
-            return 1500;
+            return Handles.XEN_APP_6_SECURE_TICKET_AUTHORITY;
         }
 
         public IAttributeGroupData gatherData(string subnodeKey, IDataGatheringRunState dataGatheringRunState)

@@ -54,7 +54,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups
 
         public int getHandle()
         {
-            return 2400;
+            return Handles.XEN_APP_6_SESSION_DETAILS;
         }
 
         public IAttributeGroupData gatherData(string subnodeKey, IDataGatheringRunState dataGatheringRunState)

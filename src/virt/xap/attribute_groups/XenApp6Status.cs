@@ -44,7 +44,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups
 
         public int getHandle()
         {
-            return 1900;
+            return Handles.XEN_APP_6_STATUS;
         }
 
         public IAttributeGroupData gatherData(string subnodeKey, IDataGatheringRunState dataGatheringRunState)

@@ -43,7 +43,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups
 
         public int getHandle()
         {
-            return 2900;
+            return Handles.XEN_APP_6_USER_SUMMARY;
         }
 
         public IAttributeGroupData gatherData(String subnodeKey, IDataGatheringRunState dataGatheringRunState)

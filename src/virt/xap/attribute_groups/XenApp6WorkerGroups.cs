@@ -46,7 +46,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups
 
         public int getHandle()
         {
-            return 3000;
+            return Handles.XEN_APP_6_WORKER_GROUPS;
         }
 
         public IAttributeGroupData gatherData(String subnodeKey, IDataGatheringRunState dataGatheringRunState)

@@ -3,6 +3,7 @@ using XenApp.com.ibm.taltavel.agent.valmenia.virt.xap.mappers;
 using com.ibm.taltavel.agent.valmenia.virt.xap.callers;
 using com.ibm.taltavel.agent.valmenia.itm_core;
 using com.ibm.taltavel.agent.valmenia.itm_core.exceptions;
+using com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups;
 using com.ibm.taltavel.agent.valmenia.virt.xap.commands;
 using com.ibm.taltavel.agent.valmenia.virt.xap.helpers;
 using System.Collections.Generic;
@@ -45,7 +46,7 @@ namespace XenApp.src.com.ibm.taltavel.agent.valmenia.virt.xap.attribute_groups
 
         public int getHandle()
         {
-            return 1400;
+            return Handles.XEN_APP_6_METAFRAME;
         }
 
         public IAttributeGroupData gatherData(string subnodeKey, IDataGatheringRunState dataGatheringRunState)

@@ -6,19 +6,19 @@ namespace com.ibm.taltavel.agent.valmenia.itm_core
 {
     public class ITMRecordSetter : IITMRecordSetter
     {
-        private readonly IClientInterface _klientInterface;
+        private readonly IClientInterface _clientInterface;
 
         [Inject]
-        public ITMRecordSetter(IClientInterface klientInterface)
+        public ITMRecordSetter(IClientInterface clientInterface)
         {
-            _klientInterface = klientInterface;
+            _clientInterface = clientInterface;
         }
 
         public void set(String[] record, String requestId)
         {
             try
             {
-                _klientInterface.setAttributeValues(record, record.Length, requestId);
+                _clientInterface.setAttributeValues(record, record.Length, requestId);
             }
             catch (CpciException cpciException)
             {

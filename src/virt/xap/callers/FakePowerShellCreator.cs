@@ -24,12 +24,12 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.callers
                     value = value.Replace("{", "");
                     value = value.Replace("}", "");
                     var parts = value.Split(',');
-                    var parts_with_space = new string [parts.Length];
+                    var trimmedParts = new string [parts.Length];
                     for(int i=0; i < parts.Length; i++)
                     {
-                        parts_with_space[i] = parts[i].Trim();
+                        trimmedParts[i] = parts[i].Trim();
                     }
-                    mocked_resources.Properties.Add(new PSNoteProperty(item.Key, parts_with_space));
+                    mocked_resources.Properties.Add(new PSNoteProperty(item.Key, trimmedParts));
                 }
                 else
                 {

@@ -41,12 +41,12 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.callers
         {
             // Single quotes in the command and in each argument are backslash-escaped before being
             // embedded in the quoted script invocation.
-            var first = command.Replace("'", "\\'");
-            var second = args.Select(arg => arg.Replace("'", "\\'"));
+            var escapedCommand = command.Replace("'", "\\'");
+            var escapedArguments = args.Select(arg => arg.Replace("'", "\\'"));
             // The trailing 2>&1 merges the script's error stream into the captured output, so on
             // failure the logged message includes what the script printed there.
             var commandString = "/c \"ruby specs\\helpers\\fake_powershell\\powershell_executer.rb \\\"" +
-                                first + " " + string.Join(" ", second) + "\\\"\" 2>&1";
+                                escapedCommand + " " + string.Join(" ", escapedArguments) + "\\\"\" 2>&1";
             var startInfo = new ProcessStartInfo("cmd", commandString);
             var process = new Process();
             startInfo.RedirectStandardOutput = true;
@@ -141,10 +141,10 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.callers
             if (!_powerShellCommandCache.HasValueFor(command))
             {
 
-                var first = command.Command.Replace("'", "\\'");
-                var second = "";
+                var escapedCommand = command.Command.Replace("'", "\\'");
+                var escapedArguments = "";
                 var commandString = "/c \"ruby specs\\helpers\\fake_powershell\\powershell_executer.rb \\\"" +
-                                    first + " " + second + "\\\"\"";
+                                    escapedCommand + " " + escapedArguments + "\\\"\"";
                 var startInfo = new ProcessStartInfo("cmd", commandString);
                 var process = new Process();
                 startInfo.RedirectStandardOutput = true;

@@ -139,7 +139,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.callers
             var result = new Collection<PSObject>();
             // Set when building or running the script throws; the cache read is then skipped, so
             // the result stays false.
-            bool CacheHit = false;
+            bool runFailed = false;
             string script = command.Command;
 
             if (!_powerShellCommandCache.HasValueFor(command))
@@ -175,7 +175,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.callers
                 catch (Exception ex)
                 {
                     _applicationLogger.error(string.Format("Unable to run command: [{0}]. {1}", script, ex.Message));
-                    CacheHit = true;
+                    runFailed = true;
                 }
                 finally
                 {
@@ -183,7 +183,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.callers
                 }
             }
 
-            if (!CacheHit)
+            if (!runFailed)
             {
                 result = _powerShellCommandCache.GetValueFor(command);
 

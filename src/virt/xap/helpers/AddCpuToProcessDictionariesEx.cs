@@ -58,7 +58,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.helpers{
 			DateTime? currentUpdateTime;
 			DateTime? prevUpdateTime;
 			double cpuDiff;
-			double milliseconds;
+			double seconds;
 			string mySessionId;
 			Dictionary<string, object> mySessions;
 			
@@ -85,12 +85,12 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.helpers{
 						cpuDiff = (currentCpuTime - prevCpuTime);
 					}
 					if(currentUpdateTime.HasValue && prevUpdateTime.HasValue){
-						milliseconds = (currentUpdateTime - prevUpdateTime).Value.TotalSeconds;
-						if(milliseconds > 0){
+						seconds = (currentUpdateTime - prevUpdateTime).Value.TotalSeconds;
+						if(seconds > 0){
 							if(_prevRunCurrUpdateTime != currentUpdateTime) {
 								_newData = true;
 							}
-							double? cpuUsage = ((cpuDiff * 100) / milliseconds);
+							double? cpuUsage = ((cpuDiff * 100) / seconds);
 							process.Add("PercentCpuLoad", cpuUsage);
 						}
 						else{

@@ -61,12 +61,12 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
             ulong totalMemVal = 0;
             ulong.TryParse(totalMem, out totalMemVal);
 
-            int memFree = -1;
+            int memUsedPer = -1;
             int memFreePer = -1;
             if (totalMemVal >= 1)
             {
                 memFreePer = (int)(100 * avail / totalMemVal);
-                memFree = 100- memFreePer;
+                memUsedPer = 100- memFreePer;
             }
             String perCPUUsed = (DictionaryHelpers.SafelyGet( getDictionaryForPath(cpuUsageDictionaries,PROCESSOR_TIME ), "CookedValue") ?? (-1)).ToString();
             double perCPUUsedValue = 0;
@@ -77,15 +77,15 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
                 perCPUUsedIn = (int)Math.Round(perCPUUsedValue,0);
                 perCPUFree = 100 - perCPUUsedIn;
             }
-            int downTime = -1;
+            int upTime = -1;
             object lastBootUpTimeString = DictionaryHelpers.SafelyGet( operatingSystemDictionary, "LastBootUpTime");
             if (lastBootUpTimeString != null)
             {
-                downTime = (int)(System.DateTime.Now - ManagementDateTimeConverter.ToDateTime((String)lastBootUpTimeString)).TotalMinutes;
+                upTime = (int)(System.DateTime.Now - ManagementDateTimeConverter.ToDateTime((String)lastBootUpTimeString)).TotalMinutes;
             }
             
             double totalLatency = 0;
-            int serverCount = 0;
+            int sessionCount = 0;
             foreach (Dictionary<string, object> dict in icaSessionDetailsDictionaries)
             {
                 object name = DictionaryHelpers.SafelyGet( dict, "Name");
@@ -99,15 +99,15 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
                     float latVal = 0;
                     float.TryParse((LatencySessionAverage ?? "0").ToString(), out latVal);
                     totalLatency += latVal;
-                    serverCount++;
+                    sessionCount++;
                 }
             }
             double avgLat = 0;
-            if (serverCount > 0)
+            if (sessionCount > 0)
             {
-                avgLat = totalLatency / serverCount;
+                avgLat = totalLatency / sessionCount;
             }
-            _applicationLogger.debug( "lat result: " + totalLatency + "/" + serverCount + "=" + avgLat);
+            _applicationLogger.debug( "lat result: " + totalLatency + "/" + sessionCount + "=" + avgLat);
 
             attributeGroupRecord.addString(DictionaryHelpers.SafelyGet( metaframeServerDictionary, "ServerName"));
             attributeGroupRecord.addString(DictionaryHelpers.SafelyGet( metaframeServerDictionary, "FarmName"));
@@ -118,11 +118,11 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
             attributeGroupRecord.addNumber(DictionaryHelpers.SafelyGet( metaframeServerDictionary, "NumberOfDisconnectedSessions")); // 6
             attributeGroupRecord.addNumber(DictionaryHelpers.SafelyGet( metaframePresentationServerDictionary, "CumulativeServerLoad")); // 7
             attributeGroupRecord.addNumber(perCPUUsedIn+""); // 8
-            attributeGroupRecord.addNumber(memFree+""); //9
+            attributeGroupRecord.addNumber(memUsedPer+""); //9
             attributeGroupRecord.addNumber(perCPUFree+""); // 10
             attributeGroupRecord.addNumber(memFreePer+""); //11
             attributeGroupRecord.addString(icaListenerTest ? PASS : FAIL); //12
-            attributeGroupRecord.addNumber(downTime+""); //13
+            attributeGroupRecord.addNumber(upTime+""); //13
             attributeGroupRecord.addString(imaTest ? PASS : FAIL); //14
             attributeGroupRecord.addString(requestTicketTest ? PASS : FAIL);//15
             attributeGroupRecord.addNumber(avgLat+""); //16

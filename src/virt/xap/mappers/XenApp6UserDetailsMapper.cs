@@ -40,8 +40,8 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
             var zoneName = xaServerDictionary.SafelyGet("ZoneName");
 
             var totalMemoryString = (operatingSystemMemoryUptimeDictionary.SafelyGet("TotalVisibleMemorySize") ?? 0).ToString();
-            long serverMemorySizeInMB;
-            long.TryParse(totalMemoryString, out serverMemorySizeInMB);
+            long serverMemorySizeInKB;
+            long.TryParse(totalMemoryString, out serverMemorySizeInKB);
 
             var sessionGroupings = xaSessionDictionaries.GroupBy(session => session.SafelyGet("AccountName")).ToList();
             if (sessionGroupings.Count == 0)
@@ -73,17 +73,17 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
                 var attributeGroupRecord = _attributeGroupRecordProvider.get();
                 var userProcesses = sessionProcessDictionaries.Where(sp => (sp.SafelyGet("AccountDisplayName")??"").ToString() == currentUser).ToList();
 
-                var earliestLogonAsString =
+                var sessionsWithLastInput =
                     accountSessions.Where(x => !String.IsNullOrWhiteSpace((x.SafelyGet("LastInputTime") ?? "").ToString()))
                         .ToList();
                 var earliestLogon =
-                    earliestLogonAsString.Select(
+                    sessionsWithLastInput.Select(
                         x =>
                             ITMTimeConverter.convertDateTimeStringToITMString((x.SafelyGet("LastInputTime") ?? "").ToString()))
                         .ToList();
 
 
-                var earliestLogonAsDateTime = earliestLogonAsString.Select(x =>
+                var earliestLogonAsDateTime = sessionsWithLastInput.Select(x =>
                 {
                     DateTime time;
                     if (DateTime.TryParse((x.SafelyGet("LastInputTime") ?? "").ToString(), out time))
@@ -95,7 +95,7 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
 
                 var earliestLogonIsoString = "";
                 var earliestLogonDate = DateTime.MinValue;
-                if (earliestLogonAsString.Count() != 0)
+                if (sessionsWithLastInput.Count() != 0)
                 {
                     earliestLogonIsoString = earliestLogon.Min();
                     earliestLogonDate = earliestLogonAsDateTime.Min();
@@ -139,13 +139,13 @@ namespace com.ibm.taltavel.agent.valmenia.virt.xap.mappers
 
                 // convert total memory into percentage.  if any are -1, default to -1
                 float memoryPercentage;
-                if (serverMemorySizeInMB == 0 || totalMemory < 0)
+                if (serverMemorySizeInKB == 0 || totalMemory < 0)
                 {
                     memoryPercentage = -1;
                 }
                 else
                 {
-                    memoryPercentage = 100f*totalMemory/1024f/serverMemorySizeInMB;
+                    memoryPercentage = 100f*totalMemory/1024f/serverMemorySizeInKB;
                 }
 
                 var browserSessions =

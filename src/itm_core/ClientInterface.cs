@@ -294,8 +294,7 @@ namespace com.ibm.taltavel.agent.valmenia.itm_core {
 		/// <param name="ptr"></param>
 		/// <returns></returns>
 		private String ptrToString(IntPtr ptr) {
-			var result = Marshal.PtrToStringAnsi(ptr);
-			return result;
+			return Marshal.PtrToStringAnsi(ptr);
 		}
 	}
 }
